@@ -35,7 +35,7 @@ namespace Quest.DataCompare.PLOracle
 
                 ReadTime = DateTime.Now;
 
-                Settings.LogInfo(String.Format(ResStrHelper.GetResString("Log_Server_Version"), ServerVersion.Value));
+                Settings.LogInfo(String.Format(ResStrHelper.GetResString("Log_Server_Version"), ver.Value));
 
                 plProgress.SetCaption(ResStrHelper.GetResString("Loader_msg_Reading_Tables"));
                 plProgress.CurrentStep = 10;

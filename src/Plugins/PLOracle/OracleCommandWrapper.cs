@@ -8,9 +8,9 @@ namespace Quest.DataCompare.PLOracle
     public class OracleCommandWrapper : System.Data.Common.DbCommand
     {
         private OracleCommand m_command;
-        private OracleConnection m_connection;
+        private Devart.Data.Oracle.OracleConnection m_connection;
 
-        public OracleCommandWrapper(string commandText, OracleConnection connection)
+        public OracleCommandWrapper(string commandText, Devart.Data.Oracle.OracleConnection connection)
         {
             m_connection = connection;
             m_command = new OracleCommand(commandText, connection);

@@ -57,7 +57,7 @@ namespace Quest.DataCompare.PLOracle
 
         public override void OnCreated()
         {
-            m_itreecollColumns = new DictionaryList(SQLObject.COLUMN);
+            m_itreecollColumns = new DictionaryList(SQLObject.Column);
         }
 
         public bool IsDeferrable
