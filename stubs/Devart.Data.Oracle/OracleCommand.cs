@@ -1,5 +1,6 @@
 // Stand-in for Devart's command classes: only the members the provider calls, handing on to MySqlConnector.
-// Oracle binds (:name, outside quoted literals) become MySqlConnector's @name; every server error is an OracleException.
+// Oracle binds (:name, outside quoted literals) become MySqlConnector's @name; a column alias that MariaDB reserves
+// and Oracle doesn't (AS PRECISION) is quoted; every server error is an OracleException.
 using System;
 using System.Collections;
 using System.Data;
@@ -53,7 +54,8 @@ namespace Devart.Data.Oracle
             set
             {
                 m_sCommandText = value;
-                m_command.CommandText = Regex.Replace(value, @"'[^']*'|""[^""]*""|:(\w+)", m => m.Groups[1].Success ? "@" + m.Groups[1].Value : m.Value);
+                m_command.CommandText = Regex.Replace(value, @"'[^']*'|""[^""]*""|:(\w+)|(?<=\bAS\s+)(PRECISION)\b",
+                    m => m.Groups[1].Success ? "@" + m.Groups[1].Value : m.Groups[2].Success ? "\"" + m.Value + "\"" : m.Value, RegexOptions.IgnoreCase);
             }
         }
 

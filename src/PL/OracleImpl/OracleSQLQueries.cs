@@ -35,7 +35,7 @@ namespace Quest.DataCompare.PLOracle
 			@"
 SELECT
     t.table_name
-FROM sys.{0}all_tables t 
+FROM sys.{0}tables t 
 
 WHERE t.owner = :OWNER
 and t.table_name not like 'SNAP$_%'
