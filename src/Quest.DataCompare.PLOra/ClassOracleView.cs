@@ -20,7 +20,7 @@ namespace Quest.DataCompare.PLOracle
             {
                 if (item.ItemType == SQLObject.ForeignKey)
                 {
-                    statements.Add("ALTER VIEW " + item.NameQuoted + " DROP CONSTRAINT " + item.NameQuoted + ";" + System.Environment.NewLine);
+                    statements.Add("ALTER VIEW " + item.Parent.NameQuoted + " DROP CONSTRAINT " + item.NameQuoted + ";" + System.Environment.NewLine);
                 }
             }
             return statements;
@@ -34,7 +34,7 @@ namespace Quest.DataCompare.PLOracle
                 {
                     statements.Add(
                         "ALTER VIEW " +
-                        item.NameQuoted +
+                        item.Parent.NameQuoted +
                         " ADD CONSTRAINT " +
                         item.NameQuoted +
                         " FOREIGN KEY(" +
