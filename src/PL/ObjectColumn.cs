@@ -1,9 +1,11 @@
 namespace Quest.DataCompare.PL
 {
+	using Quest.DataCompare.PL.Enumerators;
+
 	/// <summary>
 	/// A column of a table or view.
 	/// </summary>
-	public class ObjectColumn : DatabaseEntity
+	public abstract class ObjectColumn : DatabaseEntity
 	{
 		#region Private members
 
@@ -46,6 +48,11 @@ namespace Quest.DataCompare.PL
 			get { return m_bIsInForeignKey; }
 			set { m_bIsInForeignKey = value; }
 		}
+
+		/// <summary>
+		/// The kind of data the scripts write the column's values as; NotSupported leaves it out of them.
+		/// </summary>
+		public abstract CommonDatatype GetCompatibleType();
 
 		#endregion
 	}

@@ -66,7 +66,7 @@ namespace Quest.DataCompare.PL
 		{
 			List<SyncContext.SyncField> fields = new List<SyncContext.SyncField>();
 			foreach (SyncContext.SyncField field in context.Fields)
-				if (ShouldIncludeColumnIntoInsert(syncOptions, field.TargetColumn))
+				if (field.TargetColumn.GetCompatibleType() != CommonDatatype.NotSupported && ShouldIncludeColumnIntoInsert(syncOptions, field.TargetColumn))
 					fields.Add(field);
 
 			sk.Write("INSERT INTO " + Container.NameQuoted + "." + NameQuoted + " (");
@@ -92,7 +92,7 @@ namespace Quest.DataCompare.PL
 			bool first = true;
 			foreach (SyncContext.SyncField field in context.Fields)
 			{
-				if (field.TargetColumn.IsInPrimaryKey || !ShouldIncludeColumnIntoUpdate(syncOptions, field.TargetColumn))
+				if (field.TargetColumn.IsInPrimaryKey || field.TargetColumn.GetCompatibleType() == CommonDatatype.NotSupported || !ShouldIncludeColumnIntoUpdate(syncOptions, field.TargetColumn))
 					continue;
 				sk.Write((first ? "" : ", ") + field.TargetColumn.NameQuoted + " = ");
 				ConvertDataToSQLString(GetValue(field.Value), field.TargetColumn, sk);
@@ -122,7 +122,7 @@ namespace Quest.DataCompare.PL
 			bool first = true;
 			foreach (SyncContext.SyncField field in context.Fields)
 			{
-				if ((hasKey && !field.TargetColumn.IsInPrimaryKey) || !ShouldIncludeColumnIntoWhere(syncOptions, field.TargetColumn))
+				if ((hasKey && !field.TargetColumn.IsInPrimaryKey) || field.TargetColumn.GetCompatibleType() == CommonDatatype.NotSupported || !ShouldIncludeColumnIntoWhere(syncOptions, field.TargetColumn))
 					continue;
 				sk.Write((first ? " WHERE " : " AND ") + field.TargetColumn.NameQuoted);
 				object value = GetValue(field.Value);

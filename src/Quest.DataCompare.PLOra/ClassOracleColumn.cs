@@ -62,7 +62,7 @@ namespace Quest.DataCompare.PLOracle
         /// <summary>
         /// The kind of data the scripts write the column's values as.
         /// </summary>
-        public CommonDatatype GetCompatibleType()
+        public override CommonDatatype GetCompatibleType()
         {
             switch (m_DataType)
             {

@@ -118,6 +118,15 @@ namespace Quest.DataCompare.PLOracle.Tests
             Assert.Equal(OracleDataTypes.Unknown, ((OracleColumn)odd.Columns["FLAGS"]).DataType);
             Assert.Equal("-- Warning: columns of types that are not supported are left out of the script.\n", odd.ScriptBeforeInserts(null, null));
             Assert.Equal(odd.ScriptBeforeInserts(null, null), odd.ScriptBeforeUpdates(null, null, null));
+
+            // As the warning says, the scripts leave the unsupported column out.
+            var row = odd.Connection.ExecuteQuery("SELECT * FROM DCTEST.ODD WHERE ID = 1").Rows[0];
+            Assert.Equal("INSERT INTO \"DCTEST\".\"ODD\" (\"ID\") VALUES (1);\n", Insert(odd, Oracle.Row(odd, row)));
+            ScriptKeeper sk = new ScriptKeeper();
+            bool hasErrors = false;
+            odd.ScriptUpdate(Fields(odd, Column(odd, "NAME", OracleDataTypes.VARCHAR2), "a", "FLAGS", row["FLAGS"]), null, sk, ref hasErrors, new StringBuilder());
+            Assert.False(hasErrors);
+            Assert.Equal("UPDATE \"DCTEST\".\"ODD\" SET \"NAME\" = 'a' WHERE \"NAME\" = 'a';\n", sk.ToString());
         }
 
         [Fact]
