@@ -185,7 +185,7 @@ namespace Quest.DataCompare.PLOracle
                     {
                         string part = parts[ndxPart];
                         sk.Write(blobLineStart);
-                        sk.Write(part);
+                        sk.Write(part.Replace("'", "''"));
                         sk.Write(blobLineEnd);
                         if (ndxPart == 0)
                         {

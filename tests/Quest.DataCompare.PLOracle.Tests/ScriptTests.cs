@@ -103,12 +103,12 @@ namespace Quest.DataCompare.PLOracle.Tests
             OracleTable parent = Oracle.Table("PARENT");
             byte[] data = new byte[2500];
             data[2499] = 0xAB;
-            string script = Insert(parent, Fields(parent, "ID", 5m, "DATA", data, "NOTE", new string('n', 1500)));
+            string script = Insert(parent, Fields(parent, "ID", 5m, "DATA", data, "NOTE", new string('n', 1499) + "'"));
 
             Assert.Contains("line := '" + new string('0', 4000) + "';\ndbms_lob.write (lobcol, 2000, 1, line);\n"
                 + "line := '" + new string('0', 998) + "AB';\ndbms_lob.writeappend (lobcol, 500, line);\n" + LobEnd, script);
             Assert.Contains("line := '" + new string('n', 1000) + "';\ndbms_lob.write (lobcol, 1000, 1, line);\n"
-                + "line := '" + new string('n', 500) + "';\ndbms_lob.writeappend (lobcol, 500, line);\n" + LobEnd, script);
+                + "line := '" + new string('n', 499) + "''';\ndbms_lob.writeappend (lobcol, 500, line);\n" + LobEnd, script);
         }
 
         [Fact]
