@@ -157,6 +157,7 @@ and ics.table_name != 'LOCAL_LEDGER'
 and ics.table_name not like 'MLOG$_%'
 and ics.table_name not like 'RUPD$_%'
 and ics.table_name not like 'BIN$%'
+ORDER BY ics.table_name, ics.index_name, ics.column_position
 "
 );
 
