@@ -22,6 +22,25 @@ namespace Quest.DataCompare.PLOracle.Tests
         }
 
         [Fact]
+        public void TestConnectionPassesWithoutACoreVersionBanner()
+        {
+            ServerOracle server = Oracle.Server();
+            try
+            {
+                foreach (string banner in new[] { "'Oracle Database 19c Enterprise Edition Release 19.0.0.0.0 - Production'", "'CORE 19.0.0.0.0 Production'" })
+                {
+                    server.Connection.ExecuteNonQuery("CREATE OR REPLACE SQL SECURITY INVOKER VIEW sys.V_$VERSION AS SELECT " + banner + " AS BANNER FROM DUAL");
+                    string message;
+                    Assert.True(Oracle.Server().Connection.TestConnection(out message), message);
+                }
+            }
+            finally
+            {
+                server.Connection.ExecuteNonQuery("CREATE OR REPLACE SQL SECURITY INVOKER VIEW sys.V_$VERSION AS SELECT 'CORE' || CHR(9) || VERSION() || CHR(9) || 'Production' AS BANNER FROM DUAL");
+            }
+        }
+
+        [Fact]
         public void TestConnectionFailsWithServerMessageForWrongPassword()
         {
             string message;

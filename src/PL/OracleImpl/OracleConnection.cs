@@ -264,9 +264,9 @@ namespace Quest.DataCompare.PLOracle
 			string sql = @"select * from sys.V_$VERSION where banner like '%CORE%'";
 			DataTable tsqlversion = ExecuteQuery(sql);
 
-			string banner = tsqlversion.Rows[0]["BANNER"].ToString();
+			string banner = tsqlversion.Rows.Count > 0 ? tsqlversion.Rows[0]["BANNER"].ToString() : String.Empty;
 			string[] fragments = banner.Split(new Char[] { '\t' });
-			m_oraVersion = fragments[1];
+			m_oraVersion = fragments.Length > 1 ? fragments[1] : String.Empty;
 			
 			m_versionget = true;
 		}
