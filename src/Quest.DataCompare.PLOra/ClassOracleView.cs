@@ -40,8 +40,8 @@ namespace Quest.DataCompare.PLOracle
                         " FOREIGN KEY(" +
                         item.Columns[0] +
                         ") REFERENCES " +
-                        item.Parent.NameQuoted +
-                        ";" +
+                        item.ReferencedTable +
+                        " DISABLE NOVALIDATE;" +
                         System.Environment.NewLine);
                 }
             }

@@ -483,6 +483,7 @@ namespace Quest.DataCompare.PLOracle
                                             entity.SearchCondition = (string)dr["SEARCH_CONDITION"];
                                         else if (entity.ItemType == SQLObject.ForeignKey)
                                         {
+                                            entity.ReferencedTable = ((Server)Parent).Quote(GetStringFromReaderField(dr, "R_OWNER")) + "." + ((Server)Parent).Quote(GetStringFromReaderField(dr, "R_TABLE_NAME"));
                                             switch (((string)dr["DELETE_RULE"])[0])
                                             {
                                                 case 'N': entity.OnDeleteRef = RefDeleteRule.NoAction; break;

@@ -32,9 +32,10 @@ namespace Quest.DataCompare.PLOracle.Tests
             fk.OnCreated();
             fk.SetItemType(SQLObject.ForeignKey);
             fk.Columns.Add(view.Columns["ID"]);
+            fk.ReferencedTable = ((OracleConstraint)child.Constraints["FK_CHILD_PARENT"]).ReferencedTable;
             view.Constraints.Add(fk);
             Assert.Equal(new[] { "ALTER VIEW \"V_CHILD\" DROP CONSTRAINT \"FK_V_CHILD\";\n" }, view.ScriptDisableForeignKeys());
-            Assert.Equal(new[] { "ALTER VIEW \"V_CHILD\" ADD CONSTRAINT \"FK_V_CHILD\" FOREIGN KEY(\"ID\") REFERENCES \"V_CHILD\";\n" }, view.ScriptEnableForeignKeys());
+            Assert.Equal(new[] { "ALTER VIEW \"V_CHILD\" ADD CONSTRAINT \"FK_V_CHILD\" FOREIGN KEY(\"ID\") REFERENCES \"DCTEST\".\"PARENT\" DISABLE NOVALIDATE;\n" }, view.ScriptEnableForeignKeys());
         }
 
         [Fact]

@@ -191,7 +191,9 @@ SELECT
 	SUBSTR(con.delete_rule,0,1) AS delete_rule,
 	con.deferrable,
 	con.deferred,
-	con.status
+	con.status,
+	con.r_owner,
+	(SELECT rc.table_name FROM sys.{0}constraints rc WHERE rc.owner = con.r_owner AND rc.constraint_name = con.r_constraint_name) AS r_table_name
 
 FROM sys.{0}constraints con
 WHERE con.owner = :OWNER

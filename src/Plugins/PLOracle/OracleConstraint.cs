@@ -11,6 +11,7 @@ namespace Quest.DataCompare.PLOracle
         private bool m_bIsEnabled;
         private string m_sSearchCondition;
         private RefDeleteRule m_indOnDeleteRef;
+        private string m_sReferencedTable;
         protected DictionaryList m_itreecollColumns;
 
         private bool m_bIsDeferrable;
@@ -45,6 +46,15 @@ namespace Quest.DataCompare.PLOracle
         {
             get { return m_sSearchCondition; }
             set { m_sSearchCondition = value; }
+        }
+
+        /// <summary>
+        /// The table a foreign key references, quoted with its owner.
+        /// </summary>
+        public string ReferencedTable
+        {
+            get { return m_sReferencedTable; }
+            set { m_sReferencedTable = value; }
         }
         #endregion
 
