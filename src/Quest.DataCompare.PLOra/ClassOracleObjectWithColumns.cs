@@ -314,9 +314,9 @@ namespace Quest.DataCompare.PLOracle
                         string value;
                         try
                         {
-                            value = Convert.ToDouble(data).ToString(numFormatInfo);
+                            value = Convert.ToDouble(data, numFormatInfo).ToString(numFormatInfo);
                         }
-                        catch (InvalidCastException)
+                        catch (Exception exc) when (exc is InvalidCastException || exc is FormatException)
                         {
                             value = checkForNullDataNumberDataTypes(col);
                         }
@@ -328,9 +328,9 @@ namespace Quest.DataCompare.PLOracle
                         string value;
                         try
                         {
-                            value = Convert.ToDecimal(data).ToString(numFormatInfo);
+                            value = Convert.ToDecimal(data, numFormatInfo).ToString(numFormatInfo);
                         }
-                        catch (InvalidCastException)
+                        catch (Exception exc) when (exc is InvalidCastException || exc is FormatException)
                         {
                             value = checkForNullDataNumberDataTypes(col);
                         }
@@ -353,7 +353,7 @@ namespace Quest.DataCompare.PLOracle
                             }
                             sk.Write("\'" + resultString + "\'");
                         }
-                        catch (InvalidCastException exc)
+                        catch (Exception exc) when (exc is InvalidCastException || exc is FormatException)
                         {
                             sk.Write(col.IsNullable ? "NULL" : col.DataDefault);
                         }
@@ -370,7 +370,7 @@ namespace Quest.DataCompare.PLOracle
                             Devart.Data.Oracle.OracleDate val = new Devart.Data.Oracle.OracleDate((DateTime)data);
                             sk.Write("TO_DATE('" + val.ToString("MM.DD.YYYY") + "', 'MM/DD/YYYY')");
                         }
-                        catch (InvalidCastException exc)
+                        catch (Exception exc) when (exc is InvalidCastException || exc is FormatException)
                         {
                             sk.Write(col.IsNullable ? "NULL" : col.DataDefault);
                         }
@@ -389,7 +389,7 @@ namespace Quest.DataCompare.PLOracle
                         else
                             sk.Write("TO_TIMESTAMP('" + dt.ToString(@"MM.dd.yyyy HH\:mm\:ss.fffffff ") + "', 'MM/DD/YYYY HH24:MI:SS.FF')");
                     }
-                    catch (InvalidCastException exc)
+                    catch (Exception exc) when (exc is InvalidCastException || exc is FormatException)
                     {
                         sk.Write(col.IsNullable ? "NULL" : col.DataDefault);
                     }
@@ -400,11 +400,11 @@ namespace Quest.DataCompare.PLOracle
                     try
                     {
                         if (!(data is DateTimeOffset))
-                            data = DateTimeOffset.Parse(data.ToString());
+                            data = data is DateTime ? new DateTimeOffset((DateTime)data) : DateTimeOffset.Parse(data.ToString());
                         DateTimeOffset dt = (DateTimeOffset)data;
                         sk.Write("TO_TIMESTAMP_TZ('" + dt.ToString(@"MM.dd.yyyy HH\:mm\:ss.fffffff zzz") + "', 'MM/DD/YYYY HH24:MI:SS.FF TZH:TZM')");
                     }
-                    catch (InvalidCastException exc)
+                    catch (Exception exc) when (exc is InvalidCastException || exc is FormatException)
                     {
                         sk.Write(col.IsNullable ? "NULL" : col.DataDefault);
                     }

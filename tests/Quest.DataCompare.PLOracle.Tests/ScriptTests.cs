@@ -37,6 +37,11 @@ namespace Quest.DataCompare.PLOracle.Tests
             return new OracleColumn { Name = name, DataType = type, Parent = table, IsNullable = true };
         }
 
+        private static OracleColumn NotNull(OracleTable table, string name, OracleDataTypes type, string dataDefault)
+        {
+            return new OracleColumn { Name = name, DataType = type, Parent = table, DataDefault = dataDefault };
+        }
+
         [Fact]
         public void InsertScriptOfARow()
         {
@@ -78,6 +83,11 @@ namespace Quest.DataCompare.PLOracle.Tests
             try
             {
                 Assert.EndsWith("VALUES (NULL, 1234.5, 0.5);\n", Insert(parent, Fields(parent, "NAME", DBNull.Value, "PRICE", 1234.5m, "RATE", 0.5)));
+                // A NOT NULL column's default stands for a missing value: numbers as Oracle reads them, other text as it is.
+                Assert.EndsWith("VALUES (1.5, 2.5, SEQ.NEXTVAL, INTERVAL '1' DAY, SYSTIMESTAMP, SYSDATE);\n", Insert(parent, Fields(parent,
+                    NotNull(parent, "N", OracleDataTypes.NUMBER, "1.5"), null, NotNull(parent, "D", OracleDataTypes.BINARY_DOUBLE, "2.5"), null,
+                    NotNull(parent, "S", OracleDataTypes.NUMBER, "SEQ.NEXTVAL"), null, NotNull(parent, "I", OracleDataTypes.INTERVAL_DAY_TO_SECOND, "INTERVAL '1' DAY"), null,
+                    NotNull(parent, "T", OracleDataTypes.TIMESTAMP_WITH_TIME_ZONE, "SYSTIMESTAMP"), null, NotNull(parent, "B", OracleDataTypes.DATE, "SYSDATE"), null)));
             }
             finally
             {
@@ -85,6 +95,7 @@ namespace Quest.DataCompare.PLOracle.Tests
             }
             Assert.EndsWith("VALUES (TO_TIMESTAMP_TZ('01.02.2024 03:04:05.0000000 +02:00', 'MM/DD/YYYY HH24:MI:SS.FF TZH:TZM'));\n",
                 Insert(parent, Fields(parent, "LOCAL_STAMP", new DateTimeOffset(2024, 1, 2, 3, 4, 5, TimeSpan.FromHours(2)))));
+            Assert.Contains("TO_TIMESTAMP_TZ('01.02.2024 03:04:05.6780000 ", Insert(parent, Fields(parent, "LOCAL_STAMP", new DateTime(2024, 1, 2, 3, 4, 5, 678))));
             Assert.Equal("INSERT INTO \"DCTEST\".\"PARENT\" (\"B\", \"YM\", \"X\") VALUES (TRUE, NUMTOYMINTERVAL('14', 'MONTH'), SYS.XMLTYPE.CREATEXML('<a b=''c''/>'));\n",
                 Insert(parent, Fields(parent, Column(parent, "B", OracleDataTypes.BOOLEAN), 1, Column(parent, "YM", OracleDataTypes.INTERVAL_YEAR_TO_MONTH), 14,
                     Column(parent, "X", OracleDataTypes.XMLTYPE), "<a b='c'/>", Column(parent, "F", OracleDataTypes.BFILE), "file")));
