@@ -461,7 +461,7 @@ namespace Quest.DataCompare.PLOracle
         private static string checkForNullDataNumberDataTypes(OracleColumn mColumn)
         {
             string value;
-            //means it was a null, and the real default was out of bounds (i.e. max+1 or min-1)
+            //means it was a null, and the real default was out of bounds (i.e. max+1 or min-1) or not a number
             if (mColumn.IsNullable)
                 value = "NULL";
             else
