@@ -29,7 +29,7 @@ namespace Quest.DataCompare.PLOracle
             get { return m_itreecollConstraints; }
         }
 
-        private string checkForuUsupportedTypeColumn()
+        private string checkForUnsupportedTypeColumn()
         {
             string response = string.Empty;
             bool unsupportedColumnFound = false;
@@ -49,12 +49,12 @@ namespace Quest.DataCompare.PLOracle
         public override string ScriptBeforeInserts(SyncContext context, Quest.DataCompare.PL.DataCompareOptions.SynchOptions syncOptions)
         {
             this.m_blobPresent = false;
-            return checkForuUsupportedTypeColumn();
+            return checkForUnsupportedTypeColumn();
         }
         public override string ScriptBeforeUpdates(SyncContext context, Quest.DataCompare.PL.DataCompareOptions.SynchOptions syncOptions, List<string> columnList)
         {
             this.m_blobPresent = false;
-            return checkForuUsupportedTypeColumn();
+            return checkForUnsupportedTypeColumn();
         }
         protected override bool ShouldIncludeColumnIntoInsert(DataCompareOptions.SynchOptions syncOptions, ObjectColumn targetCol)
         {
@@ -119,11 +119,11 @@ namespace Quest.DataCompare.PLOracle
                     int bufferSize = 2000;
                     int ndxStart = 0;
                     int rowsWritten = 0;
-                    bool foo = true;
-                    while (foo)
+                    bool moreData = true;
+                    while (moreData)
                     {
                         if (ndxStart >= data.Length)
-                            foo = false;
+                            moreData = false;
                         int left = data.Length - ndxStart;
                         if (left < bufferSize)
                             bufferSize = left;
@@ -146,7 +146,7 @@ namespace Quest.DataCompare.PLOracle
                             if (rowsWritten == 14)
                             {
                                 //write out the end of the current block
-                                sk.Write(blobFoo);
+                                sk.Write(blobFooter);
                                 sk.Write("/" + Environment.NewLine);
                                 //write out the start's of the next stmt
                                 sk.WriteFormat(blobHeadUpdateStart, this.Container.NameQuoted, this.NameQuoted, column, column);
@@ -157,14 +157,14 @@ namespace Quest.DataCompare.PLOracle
                         }
                         ndxStart += bufferSize;
                     }
-                    sk.Write(blobFoo);
+                    sk.Write(blobFooter);
                     return;
                 }
             }
             else if (value is string)
             {
-                string value2 = value as string;
-                if (value2.Length > 0)
+                string text = value as string;
+                if (text.Length > 0)
                 {
                     sk.WriteFormat(clobHeadUpdateStart, column.DataType.ToString(), this.Container.NameQuoted, this.NameQuoted, column.NameQuoted, "empty_clob()");
                     base.ScriptWhere(context, syncOptions, sk, ref hasErrors, errors, false);
@@ -174,12 +174,12 @@ namespace Quest.DataCompare.PLOracle
                     int rowsWritten = 0;
 
                     List<string> parts = new List<string>();
-                    while (value2.Length > bufferSize)
+                    while (text.Length > bufferSize)
                     {
-                        parts.Add(value2.Substring(0, bufferSize));
-                        value2 = value2.Substring(bufferSize);
+                        parts.Add(text.Substring(0, bufferSize));
+                        text = text.Substring(bufferSize);
                     }
-                    parts.Add(value2);
+                    parts.Add(text);
 
                     for (int ndxPart = 0; ndxPart < parts.Count; ndxPart++)
                     {
@@ -201,7 +201,7 @@ namespace Quest.DataCompare.PLOracle
                         if (rowsWritten == 14)
                         {
                             //write out the end of the current block
-                            sk.Write(blobFoo);
+                            sk.Write(blobFooter);
                             sk.Write("/" + Environment.NewLine);
                             //write out the start's of the next stmt
                             sk.WriteFormat(clobHeadUpdateStart, column.DataType.ToString(), this.Container.NameQuoted, this.NameQuoted, column.NameQuoted, column.NameQuoted);
@@ -210,7 +210,7 @@ namespace Quest.DataCompare.PLOracle
                             rowsWritten = 0;
                         }
                     }
-                    sk.Write(blobFoo);
+                    sk.Write(blobFooter);
                     return;
                 }
             }
@@ -458,14 +458,14 @@ namespace Quest.DataCompare.PLOracle
             }
         }
 
-        private static string checkForNullDataNumberDataTypes(OracleColumn mColumn)
+        private static string checkForNullDataNumberDataTypes(OracleColumn column)
         {
             string value;
             //means it was a null, and the real default was out of bounds (i.e. max+1 or min-1) or not a number
-            if (mColumn.IsNullable)
+            if (column.IsNullable)
                 value = "NULL";
             else
-                value = string.IsNullOrEmpty(mColumn.DataDefault) ? "0" : mColumn.DataDefault;
+                value = string.IsNullOrEmpty(column.DataDefault) ? "0" : column.DataDefault;
             return value;
         }
         public override List<string> ScriptDisableTriggers()
@@ -535,7 +535,7 @@ dbms_lob.open (lobcol, dbms_lob.lob_readwrite);
         private const string blobLineEnd = @"';
 ";
 
-        private const string blobFoo = @"dbms_lob.close (lobcol);
+        private const string blobFooter = @"dbms_lob.close (lobcol);
 END;
 ";
         private const string blobWrite =
