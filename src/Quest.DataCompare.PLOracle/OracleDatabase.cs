@@ -31,7 +31,7 @@ namespace Quest.DataCompare.PLOracle
                 oraConn.Connect();
                 ver.Value = oraConn.OraVersion;
                 string owner = Name;
-                OracleSQLQueries queryes = new OracleSQLQueries(ver);
+                OracleSQLQueries queries = new OracleSQLQueries(ver);
 
                 ReadTime = DateTime.Now;
 
@@ -41,7 +41,7 @@ namespace Quest.DataCompare.PLOracle
                 plProgress.CurrentStep = 10;
                 Settings.LogInfo(Settings.Log__ReadingTables);
 
-                string sql = queryes.GetSQLQuery(OracleDataTables.Tables, getPrefix());
+                string sql = queries.GetSQLQuery(OracleDataTables.Tables, getPrefix());
 
                 // add object selection criteria
                 sql = CombineQuery(sql, new string[] { "t.table_name" }, true);
@@ -79,7 +79,7 @@ namespace Quest.DataCompare.PLOracle
                 plProgress.CurrentStep = 8;
                 Settings.LogInfo(Settings.Log__ReadingViews);
 
-                sql = queryes.GetSQLQuery(OracleDataTables.Views, getPrefix());
+                sql = queries.GetSQLQuery(OracleDataTables.Views, getPrefix());
 
                 // add object selection criteria
                 sql = CombineQuery(sql, new string[] { "v.view_name" }, true);
@@ -117,7 +117,7 @@ namespace Quest.DataCompare.PLOracle
                 plProgress.CurrentStep = 29;
                 Settings.LogInfo(Settings.Log__ReadingColumns);
 
-                sql = queryes.GetSQLQuery(OracleDataTables.Columns, getPrefix());
+                sql = queries.GetSQLQuery(OracleDataTables.Columns, getPrefix());
 
                 // add object selection criteria
                 sql = CombineQuery(sql, new string[] { "c.table_name" }, true);
@@ -178,7 +178,7 @@ namespace Quest.DataCompare.PLOracle
 
                 Dictionary<string, List<string>> ind_columns = new Dictionary<string, List<string>>();
 
-                sql = queryes.GetSQLQuery(OracleDataTables.IndexColumns, getPrefix());
+                sql = queries.GetSQLQuery(OracleDataTables.IndexColumns, getPrefix());
 
                 // add object selection criteria
                 sql = CombineQuery(sql, new string[] { "ics.table_name" }, true);
@@ -215,7 +215,7 @@ namespace Quest.DataCompare.PLOracle
                 plProgress.CurrentStep = 28;
                 Settings.LogInfo(Settings.Log__ReadingIndexes);
 
-                sql = queryes.GetSQLQuery(OracleDataTables.Indexes, getPrefix());
+                sql = queries.GetSQLQuery(OracleDataTables.Indexes, getPrefix());
 
                 // add object selection criteria
                 sql = CombineQuery(sql, new string[] { "i.table_name" }, true);
@@ -304,7 +304,7 @@ namespace Quest.DataCompare.PLOracle
                 plProgress.CurrentStep = 11;
                 Settings.LogInfo(Settings.Log__ReadingTriggers);
 
-                sql = queryes.GetSQLQuery(OracleDataTables.Triggers, getPrefix());
+                sql = queries.GetSQLQuery(OracleDataTables.Triggers, getPrefix());
                 sql = CombineQuery(sql, new string[] { "table_name" }, true);
                 using (CurrentCommand = Connection.CreateDbCommand(sql))
                 {
@@ -331,7 +331,7 @@ namespace Quest.DataCompare.PLOracle
 
                                 string tab_name = (string)dr["TABLE_NAME"];
                                 string type = (string)dr["BASE_OBJECT_TYPE"];
-                                if (type == "T" && ((OracleTable)m_itreecollTables[tab_name]) != null)
+                                if (type == "T" && m_itreecollTables[tab_name] != null)
                                 {
                                     OracleTable parent = (OracleTable)m_itreecollTables[tab_name];
                                     if (parent != null)
@@ -340,7 +340,7 @@ namespace Quest.DataCompare.PLOracle
                                         parent.Triggers.Add(entity.Name, entity);
                                     }
                                 }
-                                else if (type == "V" && ((OracleView)m_itreecollViews[tab_name]) != null)
+                                else if (type == "V" && m_itreecollViews[tab_name] != null)
                                 {
                                     OracleView parent = (OracleView)m_itreecollViews[tab_name];
                                     if (parent != null)
@@ -371,7 +371,7 @@ namespace Quest.DataCompare.PLOracle
                 plProgress.CurrentStep = 35;
                 Settings.LogInfo(Settings.Log__ReadingConstaintColumns);
 
-                sql = queryes.GetSQLQuery(OracleDataTables.ConstrColumns, getPrefix());
+                sql = queries.GetSQLQuery(OracleDataTables.ConstrColumns, getPrefix());
 
                 // add object selection criteria
                 sql = CombineQuery(sql, new string[] { "ccs.table_name" }, true);
@@ -411,7 +411,7 @@ namespace Quest.DataCompare.PLOracle
                 plProgress.CurrentStep = 35;
                 Settings.LogInfo(Settings.Log__ReadingConstaints);
 
-                sql = queryes.GetSQLQuery(OracleDataTables.Constraints, getPrefix());
+                sql = queries.GetSQLQuery(OracleDataTables.Constraints, getPrefix());
 
                 // add object selection criteria
                 sql = CombineQuery(sql, new string[] { "con.table_name" }, true);
@@ -530,8 +530,7 @@ namespace Quest.DataCompare.PLOracle
 
         private string getPrefix()
         {
-            string str_pref = ((OracleConnection)Connection).IsDBA ? "DBA_" : "ALL_";
-            return str_pref;
+            return ((OracleConnection)Connection).IsDBA ? "DBA_" : "ALL_";
         }
         private int GetInt32FromDataRowField(DataRow row, string fieldName)
         {
