@@ -172,10 +172,9 @@ namespace Quest.DataCompare.PLOracle
 		}
 		internal Devart.Data.Oracle.OracleConnection CreateConnection()
 		{
-			OracleConnectionStringBuilder sbuild = new OracleConnectionStringBuilder();
-			sbuild.UserId = Login;
-			sbuild.Password = Password;
-			m_oraConnStringBuilder = sbuild;
+			m_oraConnStringBuilder = new OracleConnectionStringBuilder();
+			m_oraConnStringBuilder.UserId = Login;
+			m_oraConnStringBuilder.Password = Password;
 
 			IsDBA = m_ConnectionOptions.Security.ToUpperInvariant() == "SYSDBA";
 
@@ -189,7 +188,7 @@ namespace Quest.DataCompare.PLOracle
 				// прямой тип подключения
 				m_oraConnStringBuilder.Direct = true;
 				m_oraConnStringBuilder.Sid = CurrentSchema;
-				getOraclePort();
+				setOraclePort();
 			}
 
 			if (m_connectType == OracleConnectionTypes.ByDBAlias)
@@ -197,11 +196,10 @@ namespace Quest.DataCompare.PLOracle
 				// тип подключения - ByDBAlias
 				// задаем сервер и раздел hkey_local_machine
 				m_oraConnStringBuilder.Server = CurrentSchema;
-				string local_omehome = string.IsNullOrEmpty(Parameters.OracleHome) ? getDefaultHome() : Parameters.OracleHome;
-				m_oraConnStringBuilder.Home = local_omehome;
+				m_oraConnStringBuilder.Home = string.IsNullOrEmpty(Parameters.OracleHome) ? getDefaultHome() : Parameters.OracleHome;
 				// включаем режим Bequeath
 				m_oraConnStringBuilder.Direct = false;
-				getOraclePort();
+				setOraclePort();
 			}
 
 			m_oraConnStringBuilder.ConnectMode = IsDBA ? OracleConnectMode.SysDba : OracleConnectMode.Default;
@@ -216,7 +214,7 @@ namespace Quest.DataCompare.PLOracle
 		/// <summary>
 		/// Устанавливает порт в строку подключения.
 		/// </summary>
-		private void getOraclePort()
+		private void setOraclePort()
 		{
 			int newPort = 1521;
 			int parsedPort;
@@ -262,9 +260,9 @@ namespace Quest.DataCompare.PLOracle
 				return;
 
 			string sql = @"select * from sys.V_$VERSION where banner like '%CORE%'";
-			DataTable tsqlversion = ExecuteQuery(sql);
+			DataTable versionTable = ExecuteQuery(sql);
 
-			string banner = tsqlversion.Rows.Count > 0 ? tsqlversion.Rows[0]["BANNER"].ToString() : String.Empty;
+			string banner = versionTable.Rows.Count > 0 ? versionTable.Rows[0]["BANNER"].ToString() : String.Empty;
 			string[] fragments = banner.Split(new Char[] { '\t' });
 			m_oraVersion = fragments.Length > 1 ? fragments[1] : String.Empty;
 			
@@ -328,9 +326,8 @@ namespace Quest.DataCompare.PLOracle
 			if (m_threadExtractAliases == null)
 			{
 				AliasesLocked = new SortedList<String, SortedList<String, String>>();
-				System.Threading.Thread thr = new System.Threading.Thread(ExtractTNSNames);
-				thr.Name = "Oracle tns names extraction.";
-				m_threadExtractAliases = thr;
+				m_threadExtractAliases = new System.Threading.Thread(ExtractTNSNames);
+				m_threadExtractAliases.Name = "Oracle tns names extraction.";
 				try
 				{
 					m_threadExtractAliases.Start();
