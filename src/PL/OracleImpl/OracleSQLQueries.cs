@@ -11,7 +11,7 @@ namespace Quest.DataCompare.PLOracle
 	{
 		public OracleSQLQueries(ServerVersion version)
 		{
-			iVersion = version;
+			m_version = version;
 			init();
 		}
 		public String GetSQLQuery(OracleDataTables dataType)
@@ -65,7 +65,7 @@ WHERE v.owner = :OWNER
 ORDER BY v.view_name
 ");
 
-			if (iVersion.Major < 9)
+			if (m_version.Major < 9)
 				m_queries.Add(OracleDataTables.Columns, 
 					@"
 SELECT
@@ -237,6 +237,6 @@ ORDER BY ccs.table_name, ccs.constraint_name, ccs.position
 		}
 
 		private Dictionary<OracleDataTables, string> m_queries = new Dictionary<OracleDataTables, string>();
-		private ServerVersion iVersion = null;
+		private ServerVersion m_version = null;
 	}
 }

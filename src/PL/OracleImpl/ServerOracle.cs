@@ -6,7 +6,7 @@ using Quest.DataCompare.PL.Enumerators;
 
 namespace Quest.DataCompare.PLOracle
 {
-	#region Объявление класса ServerSQL
+	#region Объявление класса ServerOracle
 
 	/// <summary>
 	/// Стандартная реализация механизма сравнения для Oracle Server.
@@ -67,10 +67,10 @@ namespace Quest.DataCompare.PLOracle
 
 		public override bool IsSpecificSqlException(Exception e)
 		{
-			return (e as Devart.Data.Oracle.OracleException) != null;
+			return e is Devart.Data.Oracle.OracleException;
 		}
 
-		#region SQLTransaction для ServerSQL
+		#region SQLTransaction для ServerOracle
 
 		private class SQLTransaction : System.Data.Common.DbTransaction
 		{

@@ -18,8 +18,7 @@ namespace Quest.DataCompare.PLOracle
         }
         protected override System.Data.Common.DbDataReader ExecuteDbDataReader(System.Data.CommandBehavior behavior)
         {
-            OracleDataReaderWrapper returnValue = new OracleDataReaderWrapper(m_command);
-            return returnValue;
+            return new OracleDataReaderWrapper(m_command);
         }
 
         public override string CommandText
